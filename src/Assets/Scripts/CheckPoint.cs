@@ -2,12 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 
-public struct RobotInfos
-{
-    public Quaternion Rotation;
-    public bool Activated;
-}
-
 public class CheckPointScript : MonoBehaviour 
 {
     public UnityEngine.GameObject[] Robots = null;

@@ -96,7 +96,7 @@ namespace UnityEngine
 		static float Degrees(double radians)
 		{
 			double d = Math.Round(radians * 180 / Math.PI, 4) % 360;
-			return (float)(d < 0 ? d + 360 : d);
+			return (float)(d < 0 ? d + 360 : Math.Abs(d));
 		}
 	}
 

@@ -115,11 +115,13 @@ public static class Program
 	static void Deliver(GameObject obj, string message, object value)
 	{
 		obj.SendMessage(message, value);
-		for (Transform t = obj.transform.parent; t != null && !obj.rigidbody; t = t.parent)
+		if (obj.rigidbody)
+			return;
+		for (Transform t = obj.transform.parent; t != null; t = t.parent)
 			if (t.rigidbody)
 			{
 				t.gameObject.SendMessage(message, value);
-				break;
+				return;
 			}
 	}
 

@@ -99,7 +99,7 @@ namespace UnityEngine
 					foreach (AnimationState state in animation._states.Where(s => s._playing))
 						state.time = Mathf.Clamp(state.time + state.speed * Time.deltaTime, 0, state.length);
 
-			foreach (Object obj in ToDestroy.ToList())
+			foreach (Object obj in ToDestroy)
 				Remove(obj);
 			ToDestroy.Clear();
 			if (Application._levelToLoad != null)
@@ -137,6 +137,8 @@ namespace UnityEngine
 				component.gameObject._components.Remove(component);
 			else if (obj is GameObject go && Objects.Remove(go))
 			{
+				if (go.transform.parent != null)
+					go.transform.parent._children.Remove(go.transform);
 				foreach (Transform child in go.transform._children.ToList())
 					Remove(child.gameObject);
 				foreach (Component c in go._components)

@@ -98,7 +98,7 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Vector3 dir = direction.normalized;
 			float[] o = { origin.x, origin.y, origin.z }, d = { dir.x, dir.y, dir.z };
-			foreach (GameObject obj in Engine.Objects.ToList())
+			foreach (GameObject obj in Engine.Objects)
 			{
 				Collider col = obj.collider;
 				if (col == null || col.isTrigger || !obj.activeInHierarchy)

@@ -75,6 +75,11 @@ public class JobTests : GameTest
 		Run("x=1", "y=5");
 		Assert.Equal(4, Find("Player").rigidbody.angularVelocity.y, 3);
 		Assert.Equal(300, Find("Main Camera").transform.localEulerAngles.x, 2);
+		Application.LoadLevel("Level1");
+		Run("");
+		Find("Main Camera").name = "Camera";
+		Run("y=5");
+		Assert.Equal(300, Find("Camera").transform.localEulerAngles.x, 2);
 	}
 
 	[Fact]
@@ -129,7 +134,10 @@ public class JobTests : GameTest
 		Assert.Null(Find("Cube2").transform.parent);
 		Assert.True(Find("Cube2").rigidbody.isKinematic);
 		Assert.Equal(2, CubeManager.GetNbCubesLeft());
-		Run("", "Mouse0", "Mouse0 Alpha2", "Mouse0 Alpha3", "Mouse0 Z", "hit Cube0 Wall 1 0 0", "Mouse0");
+		Assert.Equal(90, Find("Cube2").transform.eulerAngles.y, 2);
+		Run("", "Mouse0", "Mouse0 Alpha2", "Mouse0 Alpha3", "Mouse0 Z", "hit Cube0 Wall 1 0 0");
+		Assert.Equal(90, Find("Cube0").transform.eulerAngles.y, 2);
+		Run("Mouse0");
 		Assert.True(Find("Cube0").rigidbody.isKinematic);
 		Assert.Equal(1, CubeManager.GetNbCubesLeft());
 	}
@@ -228,6 +236,8 @@ public class JobTests : GameTest
 		Assert.Equal(0, DoorTime("Door"));
 		Run("Mouse0", "Mouse0", "2", "enter PlayerCollider Button1/ButtonComponents", "60");
 		Assert.Equal(0, DoorTime("LinkedDoor"));
+		Run("enter Cube2 Button1/ButtonComponents", "60", "exit Cube2 Button1/ButtonComponents");
+		Assert.Equal(0, DoorTime("LinkedDoor"));
 		Run("enter Cube2 Button2/ButtonComponents", "60");
 		Assert.Equal(1, DoorTime("LinkedDoor"));
 	}
@@ -246,6 +256,8 @@ public class JobTests : GameTest
 		Assert.Null(Find("Robot0").GetComponent<HingeJoint>());
 		Assert.False(Find("Robot0").GetComponent<RobotScript>().FollowingCube());
 		Assert.Equal(7.5, LaserReach, 2);
+		Run("move Wall 0 100 0", "Mouse0", "Mouse0 Alpha3", "Mouse0 Z", "move Cube0 2 1 8", "enter Robot0/Model/Laser Cube0", "move Cube0 2 5 8", "");
+		Assert.Equal(300, LaserReach, 1);
 	}
 
 	[Fact]

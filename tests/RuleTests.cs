@@ -45,6 +45,7 @@ public class RuleTests : GameTest
 	}
 
 	[Theory]
+	[InlineData(0, 0)]
 	[InlineData(5, 0)]
 	[InlineData(6, 1)]
 	public void MenuPagesHoldFiveLevels(int unlocked, int lastPage)

@@ -38,7 +38,7 @@ public class ButtonScript : MonoBehaviour {
 		
 		if(Linked)
 		{
-			if(addButton)
+			if(addButton && _cnt == 1)
 				_lbmScript.AddButtonDown();
 		
 			// IF ALL BUTTONS ARE PRESSED THE MECHANISM CAN BE ACTIVATED

@@ -32,8 +32,10 @@ public class RobotScript : MonoBehaviour
 		{
 			_target=hit.point;
 		}
+		else
+			_target=_laserInitPos+forward*300;
 		
-		if(hit.collider.gameObject.CompareTag("Robot"))
+		if(hit.collider && hit.collider.gameObject.CompareTag("Robot"))
 		{
 			hit.collider.gameObject.SetActive(false);
 			StartCoroutine(WaitBeforeExpand (0.3f));

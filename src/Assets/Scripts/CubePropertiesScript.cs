@@ -38,7 +38,7 @@ public class CubePropertiesScript : MonoBehaviour {
                 if (InPropertiesArray(STICKY))
                 {
                     Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
-                    rot.y += 90;
+                    rot = Quaternion.Euler(0, 90, 0) * rot;
                     contact.thisCollider.transform.rotation = rot;
                     this._cmScript.ReleaseItem(false, this.gameObject);
                 }

@@ -39,7 +39,7 @@ public class DisplayLevel : MonoBehaviour {
 		LevelToDisplay = PlayerPrefs.GetInt("LastLevelUnlocked");
 		// Determination du nombre de page
 		NbPage = LevelToDisplay/LevelPerPage;
-		if(LevelToDisplay <= (LevelPerPage*NbPage))
+		if(NbPage > 0 && LevelToDisplay <= (LevelPerPage*NbPage))
 			NbPage--;
 
 		_levelSpecifications = DisplayLevel.LoadXmlInformations();

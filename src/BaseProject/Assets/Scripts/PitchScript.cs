@@ -25,7 +25,8 @@ public class PitchScript : MonoBehaviour
 		_rotationY = Mathf.Clamp (_rotationY, MinimumY, MaximumY);
 		
 		// moving cube with camera
-		_cmScript.AdjustCubeOnCameraView(_rotationY, MaximumY);
+		if (_cmScript)
+			_cmScript.AdjustCubeOnCameraView(_rotationY, MaximumY);
 		
 		// adjusting camera
 		transform.localEulerAngles = new Vector3(-_rotationY, transform.localEulerAngles.y, 0);

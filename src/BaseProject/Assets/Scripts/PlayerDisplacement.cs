@@ -32,7 +32,7 @@ public class PlayerDisplacement : MonoBehaviour
 				if (contact.thisCollider.GetComponent<CubePropertiesScript>().InPropertiesArray(3))
 				{
 					Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
-					rot.y += 90;
+					rot = Quaternion.Euler(0, 90, 0) * rot;
 					contact.thisCollider.transform.rotation = rot;
 					gameObject.GetComponent<CubeManagerScript>().ReleaseItem(false, null);
 				}

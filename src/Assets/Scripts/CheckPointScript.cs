@@ -4,11 +4,11 @@ using UnityEngine;
 
 public class CheckPointScript : MonoBehaviour 
 {
-    public UnityEngine.GameObject[] Robots = null;
-    public UnityEngine.GameObject[] CheckPoints = null;
-    private UnityEngine.GameObject _lastChkPnt = null;
+    public GameObject[] Robots = null;
+    public GameObject[] CheckPoints = null;
+    private GameObject _lastChkPnt = null;
     private CubeManagerScript _cmScript;
-    private System.Collections.ArrayList _cubesDispo;
+    private ArrayList _cubesDispo;
     private RobotInfos[] _robots;
     private int _currentCp = -1;
 
@@ -16,11 +16,11 @@ public class CheckPointScript : MonoBehaviour
     {
         this._cmScript = this.gameObject.GetComponent<CubeManagerScript>();
         this._robots = new RobotInfos[this.Robots.Length];
-        this._cubesDispo = new System.Collections.ArrayList();
+        this._cubesDispo = new ArrayList();
         this._lastChkPnt = null;
     }
 
-    public void SaveInformations(UnityEngine.GameObject checkPointTriggered)
+    public void SaveInformations(GameObject checkPointTriggered)
     {
         if (this._lastChkPnt != null && checkPointTriggered == this._lastChkPnt)
             return;
@@ -30,7 +30,7 @@ public class CheckPointScript : MonoBehaviour
         this._cubesDispo.Clear();
         foreach (CubeStruct cube in this._cmScript.GetCubes())
         {
-            if (cube.Available == true)
+            if (cube.Available)
                 this._cubesDispo.Add(cube.NumCube);
         }
 

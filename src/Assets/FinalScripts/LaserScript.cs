@@ -35,7 +35,7 @@ public class LaserScript : MonoBehaviour
 		}
 		else if(col.gameObject.CompareTag("Cube") && !_robotScript.FollowingCube()) 
 		{
-			if (col.gameObject.GetComponent<CubePropertiesScript>().InPropertiesArray(5)) {
+			if (col.gameObject.GetComponent<CubePropertiesScript>().InPropertiesArray(CubePropertiesScript.MIRROR)) {
 				_robotScript.ExpandLaser();
 				_robotScript.SetJointRigidbody(col.rigidbody);
 			} else {

@@ -303,7 +303,7 @@ public class CubeManagerScript : MonoBehaviour
         }
         else
         {
-            _cubes[_currentNumCube].CbPropScript.SetBounciness(2f);
+            _cubes[_currentNumCube].CbPropScript.SetBounciness(CubePropertiesScript.MAX_BOUNCINESS);
             _cubes[_currentNumCube].Cube.rigidbody.useGravity = false;
             _cubes[_currentNumCube].Cube.rigidbody.isKinematic = true;
         }

@@ -31,7 +31,7 @@ public class FeetPlayerColliderScript : MonoBehaviour {
             {
                 if (this.lastItemHit != null && this.lastItemHit.CompareTag("Cube"))
                 {
-                    lastItemHit.gameObject.GetComponent<CubePropertiesScript>().SetBounciness(2);
+                    lastItemHit.gameObject.GetComponent<CubePropertiesScript>().SetBounciness(CubePropertiesScript.MAX_BOUNCINESS);
                 }
                 this.lastItemHit = col.gameObject;
             }

@@ -24,13 +24,13 @@ public class GroundColliderScript : MonoBehaviour {
         if (this._parentScript != null && col.CompareTag("Cube") )
         {
             _parentScript.SetOnGround(true);
-            _parentScript.SetBounciness(2);
+            _parentScript.SetBounciness(CubePropertiesScript.MAX_BOUNCINESS);
         }
         else if (this._parentScript != null && this.transform.parent.rigidbody != null &&
                 !col.isTrigger && col.name != "ButtonComponents" && !col.CompareTag("Robot"))
         {
             _parentScript.SetOnGround(true);
-            _parentScript.SetBounciness(2);
+            _parentScript.SetBounciness(CubePropertiesScript.MAX_BOUNCINESS);
             this.transform.parent.rigidbody.isKinematic = true;
         }
     }

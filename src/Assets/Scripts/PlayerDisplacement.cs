@@ -29,7 +29,7 @@ public class PlayerDisplacement : MonoBehaviour
 			if (contact.normal.x != 0 || contact.normal.z != 0)
 			{
 				// sticky item is to bind chid cubes
-				if (contact.thisCollider.GetComponent<CubePropertiesScript>().InPropertiesArray(3))
+				if (contact.thisCollider.GetComponent<CubePropertiesScript>().InPropertiesArray(CubePropertiesScript.STICKY))
 				{
 					Quaternion rot = Quaternion.FromToRotation(Vector3.up, contact.normal);
 					rot = Quaternion.Euler(0, 90, 0) * rot;

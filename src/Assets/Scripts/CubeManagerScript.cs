@@ -368,7 +368,7 @@ public class CubeManagerScript : MonoBehaviour
     #region Methods-Helper
     private void IncrementCurrentNumCube()
     {
-        if (_nbCubesLeft > 0 && _nbCubesLeft > 0)
+        if (_nbCubesLeft > 0)
         {
             do {
                 _currentNumCube++;

@@ -10,7 +10,7 @@ public class TimerScript : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        this._time = (float)0;
+        this._time = 0;
         this.DisplayTime();
 	}
 	

@@ -53,7 +53,7 @@ public class CubeManagerScript : MonoBehaviour
             _cubes[curCuCount].NumCube = curCuCount;
             _cubes[curCuCount].Available = false;
             _cubes[curCuCount].CbPropScript = curCu.GetComponent<CubePropertiesScript>();
-            _cubes[curCuCount].CbPropScript.SetCmMvAndHandlerScript(this, mvPer);
+            _cubes[curCuCount].CbPropScript.SetCmAndMvHandlerScript(this, mvPer);
             SetAvailableCube(curCuCount, true);
         }
     }

@@ -108,7 +108,7 @@ public class CubePropertiesScript : MonoBehaviour {
         }
     }
 
-    public void SetCmMvAndHandlerScript(CubeManagerScript cmScript, MovementHandlerScript mvHandlerScript)
+    public void SetCmAndMvHandlerScript(CubeManagerScript cmScript, MovementHandlerScript mvHandlerScript)
     {
         this._cmScript = cmScript;
         this._mvHandlerScript = mvHandlerScript;
